@@ -102,6 +102,7 @@ namespace BelneVel.Browser
             this.BrowserCtrl.ProcessKeys = false;
             this.BrowserCtrl.Size = new System.Drawing.Size(408, 296);
             this.BrowserCtrl.TabIndex = 0;
+            this.BrowserCtrl.Enter += new System.EventHandler(this.OnBrowserCtrlEnter);
             // 
             // AdressBarPanel
             // 
@@ -123,6 +124,7 @@ namespace BelneVel.Browser
             this.AdressTextBox.Size = new System.Drawing.Size(392, 20);
             this.AdressTextBox.TabIndex = 1;
             this.AdressTextBox.Text = "";
+            this.AdressTextBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.OnAdressTextBoxKeyPress);
             // 
             // Browser
             // 
@@ -194,12 +196,12 @@ namespace BelneVel.Browser
 
         private void MoveNext(object[] args)
         {
-            BrowserCtrl.GoBack();
+            BrowserCtrl.GoForward();
         }
 
         private void MoveBack(object[] args)
         {
-            BrowserCtrl.GoForward();
+            BrowserCtrl.GoBack();
         }
 
         private void AdressBar(object[] args)
