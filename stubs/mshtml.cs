@@ -19,10 +19,7 @@ namespace mshtml
         public IntPtr wParam;
     }
 
-    public struct DOCHOSTUIINFO
-    {
-        public uint cbSize;
-    }
+    public struct DOCHOSTUIINFO { }
 
     public interface IDocHostUIHandler
     {
@@ -76,7 +73,7 @@ namespace mshtml
         public void SetUIHandler(IDocHostUIHandler pUIHandler)
         {
             handler = pUIHandler;
-            DOCHOSTUIINFO info = new DOCHOSTUIINFO { cbSize = 4 };
+            DOCHOSTUIINFO info = new DOCHOSTUIINFO();
             handler?.GetHostInfo(ref info);
         }
 
