@@ -280,10 +280,12 @@ namespace BelneVel.Browser
     }
 
     /// <summary>
-    /// Internal class whose only public method, Test, takes no arguments and does nothing. It
-    /// carries no state, which is why a fresh instance per GetExternal call is harmless.
+    /// Public, COM-visible class, so page script can call its only method, Test, which takes no
+    /// arguments and does nothing. It carries no state, which is why a fresh instance per
+    /// GetExternal call is harmless.
     /// </summary>
-    class ExternalInterface
+    [ComVisible(true)]
+    public class ExternalInterface
     {
         public ExternalInterface()
         {
