@@ -30,7 +30,7 @@ namespace BelneVel.Browser
         /// MoveBack is 11, MoveNext 12, AdressBar 13. Renumbering changes which id the host must
         /// send for each key.
         /// </summary>
-        private enum MP
+        private enum CommandId
         {
             MoveBack = 11,
             MoveNext,
@@ -48,9 +48,9 @@ namespace BelneVel.Browser
 
             thisPlugIn.Commands.AddRange(
                 new CommandItem[] {
-                    new CommandItem((short)MP.MoveNext, new CommandItem.CommandDelegate(MoveNext)),
-                    new CommandItem((short)MP.MoveBack, new CommandItem.CommandDelegate(MoveBack)),
-                    new CommandItem((short)MP.AdressBar, new CommandItem.CommandDelegate(AdressBar))
+                    new CommandItem((short)CommandId.MoveNext, new CommandItem.CommandDelegate(MoveNext)),
+                    new CommandItem((short)CommandId.MoveBack, new CommandItem.CommandDelegate(MoveBack)),
+                    new CommandItem((short)CommandId.AdressBar, new CommandItem.CommandDelegate(AdressBar))
                 }
             );
 
