@@ -304,11 +304,9 @@ namespace BelneVel.Browser
 
         private void SetPage(string strUrl)
         {
-            int flag = 0;
-            object flagAsObject = (object)flag;
-            string targetFrame = "";
-            object targetFrameAsObject = (object)targetFrame;
-            BrowserCtrl.Navigate(strUrl, ref flagAsObject, ref targetFrameAsObject, ref targetFrameAsObject, ref targetFrameAsObject);
+            object flags = 0;
+            object targetFrame = "";
+            BrowserCtrl.Navigate(strUrl, ref flags, ref targetFrame, ref targetFrame, ref targetFrame);
         }
 
         private void GenerateInfoMessage(InfoMsg msg)
